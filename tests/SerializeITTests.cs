@@ -75,26 +75,35 @@ public class SerializeITTests
     }
 
     [Fact]
-    public void LoadLeavesOutTypeWithoutBranch()
+    public void LoadKeepsTypeWithoutBranchWithItsText()
     {
+        Guid id = Guid.NewGuid();
         SqlCommand cmd = RoundTrip(
-            P("@Guid", SqlDbType.UniqueIdentifier, Guid.NewGuid()), P("@Id", SqlDbType.Int, 3));
-        Assert.Equal(1, cmd.Parameters.Count);
+            P("@Guid", SqlDbType.UniqueIdentifier, id), P("@Id", SqlDbType.Int, 3));
+        Assert.Equal(SqlDbType.UniqueIdentifier, cmd.Parameters["@Guid"].SqlDbType);
+        Assert.Equal(id.ToString(), cmd.Parameters["@Guid"].Value);
         Assert.Equal(3, cmd.Parameters["@Id"].Value);
     }
 
     [Fact]
-    public void NullAndDbNullComeBackAsEmptyText()
+    public void NullAndDbNullComeBackAsEmptyTextOrDbNull()
     {
         SqlCommand cmd = RoundTrip(
-            P("@A", SqlDbType.VarChar, null), P("@B", SqlDbType.VarChar, DBNull.Value));
+            P("@A", SqlDbType.VarChar, null), P("@B", SqlDbType.VarChar, DBNull.Value),
+            P("@C", SqlDbType.Int, null), P("@D", SqlDbType.DateTime, DBNull.Value), P("@E", SqlDbType.Bit, null));
         Assert.Equal("", cmd.Parameters["@A"].Value);
         Assert.Equal("", cmd.Parameters["@B"].Value);
+        Assert.Equal(DBNull.Value, cmd.Parameters["@C"].Value);
+        Assert.Equal(DBNull.Value, cmd.Parameters["@D"].Value);
+        Assert.Equal(DBNull.Value, cmd.Parameters["@E"].Value);
     }
 
     [Fact]
-    public void LoadThrowsOnTextThatIsNotBase64()
+    public void LoadThrowsOnTextThatIsNotASavedCommand()
     {
         Assert.Throws<FormatException>(() => SerializeIT.SerializeIT.Load("not base64!"));
+        System.IO.MemoryStream stream = new System.IO.MemoryStream();
+        new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Serialize(stream, new Version(1, 2));
+        Assert.Throws<System.Runtime.Serialization.SerializationException>(() => SerializeIT.SerializeIT.Load(Convert.ToBase64String(stream.ToArray())));
     }
 }
