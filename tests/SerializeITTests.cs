@@ -90,12 +90,15 @@ public class SerializeITTests
     {
         SqlCommand cmd = RoundTrip(
             P("@A", SqlDbType.VarChar, null), P("@B", SqlDbType.VarChar, DBNull.Value),
-            P("@C", SqlDbType.Int, null), P("@D", SqlDbType.DateTime, DBNull.Value), P("@E", SqlDbType.Bit, null));
+            P("@C", SqlDbType.Int, null), P("@D", SqlDbType.DateTime, DBNull.Value), P("@E", SqlDbType.Bit, null),
+            P("@F", SqlDbType.Float, null), P("@G", SqlDbType.NChar, null));
         Assert.Equal("", cmd.Parameters["@A"].Value);
         Assert.Equal("", cmd.Parameters["@B"].Value);
         Assert.Equal(DBNull.Value, cmd.Parameters["@C"].Value);
         Assert.Equal(DBNull.Value, cmd.Parameters["@D"].Value);
         Assert.Equal(DBNull.Value, cmd.Parameters["@E"].Value);
+        Assert.Equal(DBNull.Value, cmd.Parameters["@F"].Value);
+        Assert.Equal("", cmd.Parameters["@G"].Value);
     }
 
     [Fact]
